@@ -41,8 +41,10 @@ namespace System.Windows
 			{
 				var parts = c.Name.LocalName.Split('.');
 				var property = type.GetProperty(parts.Length > 1 ? parts[1] : type.GetCustomAttribute<ContentPropertyAttribute>()?.Name ?? "");
+				if (property == null)
+					continue;
 				foreach (var v in parts.Length > 1 ? c.Elements() : new[] { c })
-					if (property != null && New(v, root) is object child)
+					if (New(v, root) is object child)
 						if (property.GetValue(o) is IList list)
 							list.Add(child);
 						else
