@@ -34,6 +34,7 @@ namespace HeartRate
 		Stopwatch Stoper = new Stopwatch();
 		List<float> Odstepy = new List<float>();
 		public int Counter;
+		bool MusicPaused;
 
 		// Constructor
 		public MainPage()
@@ -76,6 +77,8 @@ namespace HeartRate
 			{
 				if (LayoutRoot.Children.Contains(ambienceSound))
 				{
+					if (MediaPlayer.State == MediaState.Playing)
+						MusicPaused = true;
 					// Stopping first restarts the beep from the beginning when a tap lands while
 					// it is still playing.
 					ambienceSound.Stop();
@@ -137,7 +140,8 @@ namespace HeartRate
 		}
 		protected override void OnBackKeyPress(System.ComponentModel.CancelEventArgs e)
 		{
-			MediaPlayer.Resume();
+			if (MusicPaused)
+				MediaPlayer.Resume();
 		}
 	}
 }
